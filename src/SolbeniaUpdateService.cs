@@ -52,10 +52,17 @@ namespace ZalneTo
                     System.IO.Path.Combine(Logger.GetLogPath(),"InstallLog.txt"));
                 ProcessStartInfo startInfo = new ProcessStartInfo(@"msiexec.exe", processArguments);
                 startInfo.UseShellExecute = true;
-                var process = new Process();
-                process.StartInfo = startInfo;
-                process.Start();
-                process.WaitForExit();
+                using (var process = new Process())
+                {
+                    process.StartInfo = startInfo;
+                    process.Start();
+                    process.WaitForExit();
+                    // 1641 and 3010: installed, and a restart was started or is needed
+                    if (process.ExitCode != 0 && process.ExitCode != 1641 && process.ExitCode != 3010)
+                    {
+                        return false;
+                    }
+                }
             }
             catch (Exception ex)
             {

@@ -37,6 +37,17 @@ namespace ZalneTo.Tests
 
         #endregion
 
+        #region Methods
+
+        private static string NewPackage()
+        {
+            string package = Path.GetTempFileName();
+            File.WriteAllBytes(package, new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
+            return package;
+        }
+
+        #endregion
+
         #region Tests
 
         [Fact]
@@ -48,7 +59,7 @@ namespace ZalneTo.Tests
         [Fact]
         public void InstallRunsMsiexecOnThePackage()
         {
-            string package = Path.GetTempFileName();
+            string package = NewPackage();
             string location = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Assert.True(client.Install(new UpdateInfo { PathMSI = package, InstallPath = location }));
             string installLog = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "SOLBENIA", "UpdateService", "InstallLog.txt");
@@ -56,10 +67,12 @@ namespace ZalneTo.Tests
         }
 
         [Fact]
-        public void InstallRefusesMissingPackageAndQuote()
+        public void InstallRefusesMissingPackageAndQuoteAndReportsFailedRun()
         {
             Assert.False(client.Install(new UpdateInfo { PathMSI = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()), InstallPath = "app" }));
-            Assert.False(client.Install(new UpdateInfo { PathMSI = Path.GetTempFileName(), InstallPath = "app\" TARGETDIR=\"x" }));
+            Assert.False(client.Install(new UpdateInfo { PathMSI = NewPackage(), InstallPath = "app\" TARGETDIR=\"x" }));
+            // an empty file is no package: msiexec fails on it
+            Assert.False(client.Install(new UpdateInfo { PathMSI = Path.GetTempFileName(), InstallPath = "app" }));
         }
 
         [Fact]
