@@ -19,7 +19,7 @@ namespace ZalneTo
 
         internal static string GetLogPath()
         {
-            string path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"SOLBENIA\\UpdateService");
+            string path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"SOLBENIA\UpdateService");
             FileManager.CreatePublicFolder(path);
             return path;
         }
